@@ -1,0 +1,9 @@
+public enum ABLevelItemState
+{
+	Error,
+	NeedLoad,
+	Downloading,
+	NeedUpdate,
+	NeedRelease,
+	CanPlay
+}

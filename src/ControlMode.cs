@@ -1,0 +1,7 @@
+public enum ControlMode
+{
+	ACCELEROMETER,
+	BUTTONS,
+	STEERING_WHEEL,
+	JOYSTICK
+}

@@ -1,0 +1,6 @@
+public enum TutorialStep
+{
+	NONE,
+	STEERING,
+	SLOWMOTION
+}

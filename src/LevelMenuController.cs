@@ -21,6 +21,8 @@ public class LevelMenuController : MonoBehaviour
 		ReadExtraJson.initExtraData(extraData =>
 		{
 			newAbCarMag.Instance.ParseAB_CarJsonData(extraData);
+			ParseAB_SceneJsonData(extraData);
+			resetLevelPanel();
 		});
 	}
 

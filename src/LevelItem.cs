@@ -47,6 +47,7 @@ public class LevelItem : MonoBehaviour {
 
     public void UpdateState(int index)
     {
+        if (index != levelidex) leveltex = null;
         levelidex = index;
         Download.SetActive(false);
         Release.SetActive(false);

@@ -169,7 +169,8 @@ public class AsyncImageDownload : MonoBehaviour
         }
         if (saveName == null)
         {
-            saveName = string.Empty;
+            saveName = filePath;
+            filePath = string.Empty;
         }
 
         filePath = "file:///" + filePath + saveName;

@@ -97,6 +97,8 @@ public static class Scenes
 
 		LevelController level = add<LevelController> ("Level", root);
 		level.fogColor = new Color (0.6f, 0.7f, 0.8f);
+		level.lightmapTexture = new Texture2D (256, 256, TextureFormat.ARGB32, false);
+		level.lightprobes = new LightProbes ();
 		level.lightZoneTransform = node ("LightZone", level.transform).transform;
 		level.darkZoneTransform = node ("DarkZone", level.transform).transform;
 		tile (level, "Straight", 0, new[] { 1, 2 }, 2, 4, 40f);

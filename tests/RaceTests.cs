@@ -204,6 +204,8 @@ public class RaceTests : SceneTest
 		LevelController level = LevelController.instance;
 		Transform car = CarController.instance.transform;
 		Assert.Equal (FogMode.Exponential, RenderSettings.fogMode);
+		Assert.Same (level.lightmapTexture, LightmapSettings.lightmaps [0].lightmapFar);
+		Assert.Same (level.lightprobes, LightmapSettings.lightProbes);
 		Assert.Equal (-20f, level.activeTiles [0].transform.position.z);
 		var lengths = new Dictionary<string, float> { { "Straight", 40f }, { "Curve", 30f }, { "Tunnel", 50f } };
 		for (int step = 0; step < 40; step++) {

@@ -82,7 +82,8 @@ public static class Program
 			item (levelMenu, i).OnClickItem ();
 			Console.WriteLine ("badge of LevelItem" + i + " clicked: RiseSdk." + RiseSdk.Instance.requests.Last ());
 		}
-		Console.WriteLine ("display: menu state " + MenuController.menuState + ", sign-in active " + SharedMenusController.instance.signInActive
+		levelMenu.display ();
+		Console.WriteLine ("display: level menu shown " + levelMenu.containerGO.activeSelf + ", menu state " + MenuController.menuState + ", sign-in active " + SharedMenusController.instance.signInActive
 			+ ", centre background " + SharedMenusController.instance.centerBGGO.activeSelf);
 		levelMenu.buttonBackClicked ();
 		Console.WriteLine ("back: level menu shown " + levelMenu.containerGO.activeSelf + ", centre background "

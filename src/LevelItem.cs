@@ -59,6 +59,8 @@ public class LevelItem : MonoBehaviour {
             transform.Find("Tips").gameObject.SetActive(false);
             transform.Find("img").GetComponent<RawImage>().material = null;
             transform.FindChild("Name").gameObject.SetActive(true);
+            transform.FindChild("Name").GetComponent<Text>().text = LevelMenuController.instance.levels[index].id;
+            levelName = LevelMenuController.instance.levels[index].id;
         }
         else if (index == LevelMenuController.instance.levels.Count - 1)
         {

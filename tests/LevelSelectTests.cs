@@ -80,6 +80,16 @@ public class LevelSelectTests : SceneTest
 		Assert.Equal ("Download", Program.badge (item (1)));
 		Assert.True (item (3).transform.Find ("Tips").gameObject.activeSelf);
 		Assert.Equal ("scene3", shownName (4));
+		Assert.Equal ("scene7", shownName (0));
+
+		for (int x = 5; x >= 0; x--) {
+			menu.LevelPanelList.localPosition = new Vector3 (-100f * x, 0f, 0f);
+			frames (2);
+		}
+		Assert.Equal ("snow", shownName (0));
+		item (0).buttonLevelClicked ();
+		Assert.Equal (ABLevelItemState.NeedLoad, DataController.GetLoadState ("scene7"));
+		Assert.Equal ("snow", ApplicationController.selectedLevel);
 	}
 
 	[Fact]

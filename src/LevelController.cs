@@ -38,7 +38,7 @@ public class LevelController : MonoBehaviour
 		if (this.currentRepeatCount < this.totalRepeatCount) {
 			return this.getUsableTileWithType (lastTile.tileType);
 		}
-		LevelTile levelTile = this.getNextTilewithTypes (lastTile.nextTileTypes);
+		LevelTile levelTile = this.getNextTileWithTypes (lastTile.nextTileTypes);
 		if (levelTile == null) {
 			levelTile = this.getUsableTileWithType (lastTile.tileType);
 		}
@@ -47,34 +47,29 @@ public class LevelController : MonoBehaviour
 		return levelTile;
 	}
 
-	private LevelTile getNextTilewithTypes (int[] tileTypes)
+	private LevelTile getNextTileWithTypes (int[] tileTypes)
 	{
-		int[] array = tileTypes;
-		for (int i = 0; i < array.Length; i++) {
-			int num = array [i];
-			int num2 = UnityEngine.Random.Range (i, tileTypes.Length);
-			tileTypes [i] = tileTypes [num2];
-			tileTypes [num2] = num;
+		for (int i = 0; i < tileTypes.Length; i++) {
+			int tileType = tileTypes [i];
+			int swapIndex = UnityEngine.Random.Range (i, tileTypes.Length);
+			tileTypes [i] = tileTypes [swapIndex];
+			tileTypes [swapIndex] = tileType;
 		}
-		int[] array2 = tileTypes;
-		for (int j = 0; j < array2.Length; j++) {
-			int num3 = array2 [j];
-			foreach (LevelTile current in this.usableTiles) {
-				if (current.tileType == num3) {
-					return current;
+		foreach (int tileType in tileTypes) {
+			foreach (LevelTile usableTile in this.usableTiles) {
+				if (usableTile.tileType == tileType) {
+					return usableTile;
 				}
 			}
 		}
-		foreach (LevelTile current2 in this.activeTiles) {
-			int[] array3 = tileTypes;
-			for (int k = 0; k < array3.Length; k++) {
-				int num4 = array3 [k];
-				if (current2.tileType == num4) {
-					GameObject gameObject = UnityEngine.Object.Instantiate (current2.gameObject);
-					gameObject.name = current2.name;
-					gameObject.transform.SetParent (base.transform, false);
-					this.usableTiles.Add (gameObject.GetComponent<LevelTile> ());
-					return gameObject.GetComponent<LevelTile> ();
+		foreach (LevelTile activeTile in this.activeTiles) {
+			foreach (int tileType in tileTypes) {
+				if (activeTile.tileType == tileType) {
+					GameObject tileGO = UnityEngine.Object.Instantiate (activeTile.gameObject);
+					tileGO.name = activeTile.name;
+					tileGO.transform.SetParent (base.transform, false);
+					this.usableTiles.Add (tileGO.GetComponent<LevelTile> ());
+					return tileGO.GetComponent<LevelTile> ();
 				}
 			}
 		}
@@ -83,18 +78,18 @@ public class LevelController : MonoBehaviour
 
 	private LevelTile getUsableTileWithType (int tileType)
 	{
-		foreach (LevelTile current in this.usableTiles) {
-			if (current.tileType == tileType) {
-				return current;
+		foreach (LevelTile usableTile in this.usableTiles) {
+			if (usableTile.tileType == tileType) {
+				return usableTile;
 			}
 		}
-		foreach (LevelTile current2 in this.activeTiles) {
-			if (current2.tileType == tileType) {
-				GameObject gameObject = UnityEngine.Object.Instantiate (current2.gameObject);
-				gameObject.name = current2.name;
-				gameObject.transform.SetParent (base.transform, false);
-				this.usableTiles.Add (gameObject.GetComponent<LevelTile> ());
-				return gameObject.GetComponent<LevelTile> ();
+		foreach (LevelTile activeTile in this.activeTiles) {
+			if (activeTile.tileType == tileType) {
+				GameObject tileGO = UnityEngine.Object.Instantiate (activeTile.gameObject);
+				tileGO.name = activeTile.name;
+				tileGO.transform.SetParent (base.transform, false);
+				this.usableTiles.Add (tileGO.GetComponent<LevelTile> ());
+				return tileGO.GetComponent<LevelTile> ();
 			}
 		}
 		return null;
@@ -105,25 +100,25 @@ public class LevelController : MonoBehaviour
 		LevelTile nextTile = this.getNextTile ();
 		this.currentRepeatCount++;
 		this.usableTiles.Remove (nextTile);
-		float num;
+		float zStart;
 		if (this.activeTiles.Count > 0) {
-			num = this.activeTiles [this.activeTiles.Count - 1].tileLength + this.currentZEnd;
+			zStart = this.activeTiles [this.activeTiles.Count - 1].tileLength + this.currentZEnd;
 		} else {
-			num = -20f;
+			zStart = -20f;
 		}
-		this.currentZEnd = num;
+		this.currentZEnd = zStart;
 		this.activeTiles.Add (nextTile);
-		nextTile.transform.position = new Vector3 (0f, -0.01f, num);
+		nextTile.transform.position = new Vector3 (0f, -0.01f, zStart);
 	}
 
 	public void resetLevel ()
 	{
-		foreach (LevelTile current in this.activeTiles) {
-			this.usableTiles.Add (current);
+		foreach (LevelTile activeTile in this.activeTiles) {
+			this.usableTiles.Add (activeTile);
 		}
 		this.activeTiles.Clear ();
-		foreach (LevelTile current2 in this.usableTiles) {
-			current2.transform.position = new Vector3 (0f, -0.01f, -2000f);
+		foreach (LevelTile usableTile in this.usableTiles) {
+			usableTile.transform.position = new Vector3 (0f, -0.01f, -2000f);
 		}
 		this.currentZEnd = 0f;
 	}
@@ -143,24 +138,22 @@ public class LevelController : MonoBehaviour
 		}
 
 		this._carTransform = CarController.instance.transform;
-		List<LevelTile> list = new List<LevelTile> ();
-		LevelTile[] componentsInChildren = base.GetComponentsInChildren<LevelTile> ();
-		for (int i = 0; i < componentsInChildren.Length; i++) {
-			LevelTile item = componentsInChildren [i];
-			this.usableTiles.Add (item);
+		List<LevelTile> copies = new List<LevelTile> ();
+		foreach (LevelTile tile in base.GetComponentsInChildren<LevelTile> ()) {
+			this.usableTiles.Add (tile);
 		}
-		foreach (LevelTile current in this.usableTiles) {
-			int maxRepeat = Mathf.Max (current.maxRepeat, 2);
+		foreach (LevelTile usableTile in this.usableTiles) {
+			int maxRepeat = Mathf.Max (usableTile.maxRepeat, 2);
 			for (int j = 0; j < maxRepeat; j++) {
-				GameObject gameObject = UnityEngine.Object.Instantiate (current.gameObject);
-				gameObject.name = current.name;
-				gameObject.transform.SetParent (base.transform, false);
-				list.Add (gameObject.GetComponent<LevelTile> ());
-				Debug.Log ("obj2NGUI_pos=" + gameObject.transform.localPosition);
+				GameObject tileGO = UnityEngine.Object.Instantiate (usableTile.gameObject);
+				tileGO.name = usableTile.name;
+				tileGO.transform.SetParent (base.transform, false);
+				copies.Add (tileGO.GetComponent<LevelTile> ());
+				Debug.Log ("obj2NGUI_pos=" + tileGO.transform.localPosition);
 			}
 		}
-		foreach (LevelTile current2 in list) {
-			this.usableTiles.Add (current2);
+		foreach (LevelTile copy in copies) {
+			this.usableTiles.Add (copy);
 		}
 		this.resetLevel ();
 	}

@@ -76,9 +76,7 @@ public class InputController : MonoBehaviour
 	{
 		InputController.isGasPressed = false;
 		InputController.isBrakePressed = false;
-		ControlModeMapping[] array = this.controlModeMappings;
-		for (int i = 0; i < array.Length; i++) {
-			ControlModeMapping controlModeMapping = array [i];
+		foreach (ControlModeMapping controlModeMapping in this.controlModeMappings) {
 			controlModeMapping.slowMotionFGImage = controlModeMapping.slowMotionFGGO.GetComponent<Image> ();
 			if (this.controlMode == controlModeMapping.controlMode && this.accelerationMode == controlModeMapping.accelerationMode) {
 				this.currentMapping = controlModeMapping;
@@ -218,7 +216,7 @@ public class InputController : MonoBehaviour
 
 	public void steerDragged (BaseEventData pData)
 	{
-		InputController.steeringAngle = Mathf.Clamp (InputController.steeringAngle + ((PointerEventData)pData).delta.x / (float)Screen.width * 20f, -1f, 1f);
+		InputController.steeringAngle = Mathf.Clamp (InputController.steeringAngle + ((PointerEventData)pData).delta.x / Screen.width * 20f, -1f, 1f);
 	}
 
 	public void steerLeftPressed (bool isPressed)

@@ -9,8 +9,8 @@ public class LevelItem : MonoBehaviour {
 	public GameObject Release;
 	Texture leveltex;
 	private string levelName = "snow";
-    private int levelidex;
-	private bool COMINGSOON;
+    private int levelIndex;
+	private bool isComingSoon;
 	
 	// Update is called once per frame
 	void Update () {
@@ -18,11 +18,11 @@ public class LevelItem : MonoBehaviour {
 	}
 
 	public void buttonLevelClicked(){
-        if(COMINGSOON)
+        if(isComingSoon)
         {
             return;
         }
-        if (levelidex==0)
+        if (levelIndex==0)
         {
 			DataController.SaveLoadState(levelName, ABLevelItemState.CanPlay);
             ApplicationController.IsABLevel=false;
@@ -42,20 +42,20 @@ public class LevelItem : MonoBehaviour {
 				return;
 			}
         }
-        LevelMenuController.instance.buttonLevelClicked(levelidex);
+        LevelMenuController.instance.buttonLevelClicked(levelIndex);
     }
 
     public void UpdateState(int index)
     {
-        if (index != levelidex) leveltex = null;
-        levelidex = index;
+        if (index != levelIndex) leveltex = null;
+        levelIndex = index;
         Download.SetActive(false);
         Release.SetActive(false);
         Updating.SetActive(false);
         if (index == 0)
         {
             transform.Find("img").GetComponent<RawImage>().texture = LevelMenuController.instance.DefautTexLevel;
-            COMINGSOON = false;
+            isComingSoon = false;
             transform.Find("Tips").gameObject.SetActive(false);
             transform.Find("img").GetComponent<RawImage>().material = null;
             transform.FindChild("Name").gameObject.SetActive(true);
@@ -64,7 +64,7 @@ public class LevelItem : MonoBehaviour {
         }
         else if (index == LevelMenuController.instance.levels.Count - 1)
         {
-            COMINGSOON = true;
+            isComingSoon = true;
             transform.Find("Tips").gameObject.SetActive(true);
             transform.Find("img").GetComponent<RawImage>().material = LevelMenuController.instance.desaturatedLevelMaterial;
             transform.FindChild("img").GetComponent<RawImage>().texture = LevelMenuController.instance.DefautTexLevel;
@@ -73,7 +73,7 @@ public class LevelItem : MonoBehaviour {
         else
         {
             Debug.LogError("设置开始");
-            COMINGSOON = false;
+            isComingSoon = false;
             transform.Find("Tips").gameObject.SetActive(false);
             transform.Find("img").GetComponent<RawImage>().material = null;
             Debug.LogError("设置开始================================ LevelMenuController.instance.levels[index].id=" + LevelMenuController.instance.levels[index].id);
@@ -131,10 +131,10 @@ public class LevelItem : MonoBehaviour {
 		if (state == ABLevelItemState.NeedUpdate ||state == ABLevelItemState.NeedLoad) {
 			string ch = RiseSdk.Instance.GetConfig(1);
 			string suchannel = RiseSdk.Instance.GetConfig(10);
-			string param = LevelMenuController.instance.levels[levelidex].Subpkg+"&referrer=utm_source%3DFrom_"+ch + "_" + suchannel;
+			string param = LevelMenuController.instance.levels[levelIndex].Subpkg+"&referrer=utm_source%3DFrom_"+ch + "_" + suchannel;
 			RiseSdk.Instance.GetApp(param);
 		} else if (state == ABLevelItemState.NeedRelease) {
-			RiseSdk.Instance.LaunchApp(LevelMenuController.instance.levels[levelidex].Subpkg);
+			RiseSdk.Instance.LaunchApp(LevelMenuController.instance.levels[levelIndex].Subpkg);
 		}
     }
 }

@@ -203,10 +203,10 @@ public class LevelMenuController : MonoBehaviour
         GarageController.instance.display();
     }
 
-    public void buttonLevelClicked(int levelidex)
+    public void buttonLevelClicked(int levelIndex)
     {
         MenuSoundController.instance.playFromPool(AudioType.UI_CLICK);
-        SelectScene(levels[levelidex]);
+        SelectScene(levels[levelIndex]);
 	}
 
 	private IEnumerator buttonLevelClickedRoutine(LevelData level)

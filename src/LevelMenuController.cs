@@ -57,11 +57,11 @@ public class LevelMenuController : MonoBehaviour
 				Transform item = LevelPanelList.Find ("LevelItem" + i.ToString());
 				item.GetComponent<LevelItem>().UpdateState (i);
 			} else {
-				LevelPanelList.GetComponent<GridAndLoop> ().onInitializeItem += UpScroolItem;
+				LevelPanelList.GetComponent<GridAndLoop> ().onInitializeItem += updateScrollItem;
 			}
 		}
 	}
-	private void UpScroolItem(GameObject item, int index, int realIndex)
+	private void updateScrollItem(GameObject item, int index, int realIndex)
 	{
 		item.GetComponent<LevelItem>().UpdateState (realIndex);
 	}
@@ -72,15 +72,13 @@ public class LevelMenuController : MonoBehaviour
         
         JSONObject abSceneData = new JSONObject(extraData,-2,false,false);
         List<JSONObject> SceneArray = abSceneData["scenes"].list;
-        int i = 0; 
-        int abSceneLength = 0;
         ExtraSceneNum = SceneArray.Count;
         if (levels == null)
         {
             levels = new List<LevelData>();
             levels.Add(new LevelData());
         }
-        for (i = 0, abSceneLength = SceneArray.Count; i < abSceneLength; i++)
+        for (int i = 0; i < SceneArray.Count; i++)
         {
 			if (levels.Count < i + 2) {
                 levels.Add(new LevelData());
@@ -95,13 +93,13 @@ public class LevelMenuController : MonoBehaviour
             levels[i+1].SubVersion = abSceneDataInfo["Subversion"].str;
 			Debug.LogError ("Subversion"+levels[i+1].SubVersion);
 
-			SetLevelScenState (levels[i+1],i+1);
+			SetLevelSceneState (levels[i+1],i+1);
 		}
 
 		levels.Add(new LevelData());
     }
 		
-		private void SetLevelScenState(LevelData level,int index){
+		private void SetLevelSceneState(LevelData level,int index){
 			if (DataController.GetLoadSceneVersion (level.id) == "error") {
 				DataController.SaveLoadSceneVersion (level.id, level.SubVersion);
 			} else if (DataController.GetLoadSceneVersion (level.id) == level.SubVersion) {	//客户端有缓存的最新版本
@@ -165,14 +163,14 @@ public class LevelMenuController : MonoBehaviour
 
 	private IEnumerator loadGetNew(LevelData level){
 		string path = "file://" + SD_card_ABPath + (level.id + level.SubVersion).ToLower ();
-		WWW cubewww = WWW.LoadFromCacheOrDownload (path,0);
-		yield return cubewww;
-		if (cubewww.error != null)
+		WWW bundleWWW = WWW.LoadFromCacheOrDownload (path,0);
+		yield return bundleWWW;
+		if (bundleWWW.error != null)
 		{
-			Debug.LogError("Load Bundle Faile " + path+" Error Is "+cubewww.error);
+			Debug.LogError("Load Bundle Faile " + path+" Error Is "+bundleWWW.error);
 			yield break;
 		}
-		cubewww.assetBundle.Unload (false);
+		bundleWWW.assetBundle.Unload (false);
 	}
 
 	//判断某应用是否已经下载完成

@@ -132,7 +132,7 @@ public class AsyncImageDownload : MonoBehaviour
                 if (!levelpic.ContainsKey(saveName))
                 {
                     // 保存缓存
-                    AddTexturLevel(saveName, texture);
+                    AddLevelTexture(saveName, texture);
                 }
 
                 if (completeEvent != null)
@@ -175,7 +175,7 @@ public class AsyncImageDownload : MonoBehaviour
 
         filePath = "file:///" + filePath + saveName;
 
-        if (GetTexturLivel(saveName) == null)
+        if (GetLevelTexture(saveName) == null)
         {
             WWW www = new WWW(filePath);
             yield return www;
@@ -193,7 +193,7 @@ public class AsyncImageDownload : MonoBehaviour
                     if (!levelpic.ContainsKey(saveName))
                     {
                         // 保存缓存
-                        AddTexturLevel(saveName, texture);
+                        AddLevelTexture(saveName, texture);
                     }
 
                     if (completeEvent != null)
@@ -223,7 +223,7 @@ public class AsyncImageDownload : MonoBehaviour
         {
             if (completeEvent != null)
             {
-                completeEvent(filePath, GetTexturLivel(saveName));
+                completeEvent(filePath, GetLevelTexture(saveName));
             }
         }
     }
@@ -263,12 +263,12 @@ public class AsyncImageDownload : MonoBehaviour
 
     private Dictionary<string, Texture> levelpic = new Dictionary<string, Texture>();
 
-    private void AddTexturLevel(string saveName, Texture tex)
+    private void AddLevelTexture(string saveName, Texture tex)
     {
         levelpic.Add(saveName, tex);
     }
 
-    private Texture GetTexturLivel(string key)
+    private Texture GetLevelTexture(string key)
     {
         if (levelpic.ContainsKey(key) == true)
             return levelpic[key];
